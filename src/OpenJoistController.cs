@@ -230,9 +230,8 @@ namespace LANTERIX.TriforcePlugin
                     newCode = codes.First(bc => bc.Contains("Canada") && bc.Contains("2010"));
                 }
                 _facade.SetBuildingCode(newCode);
+                _currentBuildingCode = newCode;
             }
-            // _currentBuildingCode is only set by Initialize, so on a fresh facade created just
-            // above it can still be null even though SetBuildingCode was called.
             var input = defaultInput.GetDefaultAnalyzerInput(_facade, _currentBuildingCode);
             _facade.ShowInJoistAnalyzer(input);
         }
