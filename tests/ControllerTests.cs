@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel.Composition.Hosting;
 using System.Text;
 using System.Windows;
 using LANTERIX.TriforceInterface;
@@ -29,10 +28,7 @@ namespace LANTERIX.TriforcePlugin.Tests
         [Fact]
         public void MefExportGivesTheController()
         {
-            using (var container = new CompositionContainer(new AssemblyCatalog(typeof(OpenJoistController).Assembly)))
-            {
-                Assert.IsType<OpenJoistController>(container.GetExportedValue<IOJController>());
-            }
+            Assert.IsType<OpenJoistController>(Beams.Controller());
         }
 
         [Fact]
