@@ -262,7 +262,7 @@ namespace LANTERIX.TriforcePlugin
                 var cityName = siteAddressLines.Length > 2 ? siteAddressLines[2] : "";
                 var province = siteAddressLines.Length > 3 ? siteAddressLines[3] : "";
                 var country = siteAddressLines.Length > 4 ? siteAddressLines[4] : "";
-                clientContactInfo = new ContactInfo(_beamDesignInput.ClientName, streetNumber, streetName, cityName, province, country, "");
+                clientContactInfo = new ContactInfo(_beamDesignInput.ClientName, (streetNumber + " " + streetName).Trim(), cityName, province, country, "", "");
             }
             else
             {
@@ -283,8 +283,7 @@ namespace LANTERIX.TriforcePlugin
                 cityNameB = companyOptions.City ?? "";
                 provinceB = companyOptions.State ?? "";
                 countryB = companyOptions.Country ?? "";
-                // The company zip code is put in the street-name slot, and the constructor below
-                // receives the fields in a different order from the client contact above.
+                // The company zip code is held in streetNameB and goes to the postal-code slot.
                 streetNameB = companyOptions.ZipCode ?? "";
                 phoneB = companyOptions.Phone ?? "";
             }
@@ -1395,6 +1394,7 @@ namespace LANTERIX.TriforcePlugin
             if (!string.IsNullOrWhiteSpace(newBuildingCode))
             {
                 _facade.SetBuildingCode(newBuildingCode);
+                _currentBuildingCode = newBuildingCode;
             }
         }
 
@@ -1435,7 +1435,7 @@ namespace LANTERIX.TriforcePlugin
                         break;
 
                     case BuildingCodeUSA.ICC2018_IBH_IBC2018:
-                        newBuildingCode = "Not Allowed";
+                        newBuildingCode = "ICC 2018-IBC/IRC (USA)";
                         break;
 
                     case BuildingCodeUSA.IBC2021_IBH_IBC2021_CAL_Amend:
@@ -1503,7 +1503,7 @@ namespace LANTERIX.TriforcePlugin
             if (_facade == null)
             {
                 // This creates the facade through GetTriforceBuildingCodeName and applies the 2018
-                // US code, but does not update _currentBuildingCode or _currentJobName.
+                // US code, but does not update _currentJobName.
                 SetBuildingCode(DesignMethod.BeamDesign, BuildingCodeCanada.NationalBuildingCode2015, BuildingCodeUSA.IBC2021_IBH_IBC2021_CAL_Amend);
             }
 

@@ -114,6 +114,13 @@ namespace LANTERIX.TriforcePlugin.Tests
             controller.Analyze();
 
             Assert.Contains("Building code: 2010 NBC (Canada)", Encoding.UTF8.GetString(controller.GetReportBytes(controller.DataIdentifier)));
+            var shown = Beams.Shown(() => controller.ShowTriforceUI(Beams.OpenJoist()));
+            Assert.Equal("2010 NBC (Canada)", (string)shown["AnalysisParameters"]["BuildingCode"]);
+
+            // Initialized again with the beam's own code, the controller pushes that code back.
+            controller.Initialize(Beams.OpenJoist());
+            controller.Analyze();
+            Assert.Contains("Building code: ICC 2012-IBC/IRC (USA)", Encoding.UTF8.GetString(controller.GetReportBytes(controller.DataIdentifier)));
         }
 
         [Fact]

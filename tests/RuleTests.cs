@@ -22,6 +22,7 @@ namespace LANTERIX.TriforcePlugin.Tests
         [Theory]
         [InlineData(DesignMethod.BeamDesign, BuildingCodeUSA.ICC2009_IBH_IBC2009, "ICC 2012-IBC/IRC (USA)")]
         [InlineData(DesignMethod.BeamDesign, null, "ICC 2018-IBC/IRC (USA)")]
+        [InlineData(DesignMethod.BeamDesign, BuildingCodeUSA.ICC2018_IBH_IBC2018, "ICC 2018-IBC/IRC (USA)")]
         [InlineData(DesignMethod.BeamDesign, BuildingCodeUSA.ICC_2021_IBC_with_2022_CBC, "ICC 2021-IBC/IRC (USA)")]
         [InlineData(DesignMethod.BeamDesign, BuildingCodeUSA.LA_County_2021, "Not Allowed")]
         [InlineData(DesignMethod.Joist, BuildingCodeUSA.ICC2009_IBH_IBC2009, "2015 NBC (Canada)")]
@@ -338,7 +339,7 @@ namespace LANTERIX.TriforcePlugin.Tests
             var bareJob = Beams.Shown(bare)["JobParameters"];
 
             Assert.Equal(new[] { "Framing Co.", "1 Mill Road", "Albany", "NY", "USA", "12207", "555-0100" }, job["Professional"].Values().Select(v => (string)v));
-            Assert.Equal(new[] { "Client", "12", "Oak Street", "Springfield", "", "", "" }, job["Customer"].Values().Select(v => (string)v));
+            Assert.Equal(new[] { "Client", "12 Oak Street", "Springfield", "", "", "", "" }, job["Customer"].Values().Select(v => (string)v));
             Assert.Equal("12\nOak Street\nSpringfield", (string)job["DeliveryAddress"]);
             Assert.All(bareJob["Customer"].Values().Concat(bareJob["Professional"].Values()), v => Assert.Equal("", (string)v));
         }
