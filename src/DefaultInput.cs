@@ -38,10 +38,10 @@ namespace LANTERIX.TriforcePlugin
             var jobParameters = GetJobParametersDemo();
             var analysisParameters = GetAnalysisParametersDemo(buildingCode);
             var elemParameters = GetDefaultElementParameters();
-            var elementSurrondingsParameters = GetElementSurrondindsParametersDemo();
+            var elementSurroundingsParameters = GetElementSurroundingsParametersDemo();
             var preferences = GetMaterialPreference();
 
-            return new AnalyzerInput(analysisParameters, jobParameters, elemParameters, elementSurrondingsParameters, preferences);
+            return new AnalyzerInput(analysisParameters, jobParameters, elemParameters, elementSurroundingsParameters, preferences);
         }
 
         private MaterialPreference GetMaterialPreference()
@@ -49,7 +49,7 @@ namespace LANTERIX.TriforcePlugin
             return MaterialPreferenceMaker.GetMaterialPreference(_facade);
         }
 
-        private JoistSurrondingsParameters GetElementSurrondindsParametersDemo()
+        private JoistSurrondingsParameters GetElementSurroundingsParametersDemo()
         {
             List<Bearing> bearings = GetBearingsDemo();
             List<LoadGroup> loads = GetLoadsListDemo();
@@ -111,13 +111,13 @@ namespace LANTERIX.TriforcePlugin
 
         private List<LoadGroup> GetLoadsListDemo()
         {
-            var arealLoad = GetAreaLoadDemo();
+            var areaLoad = GetAreaLoadDemo();
 
             var selfweightLoad = GetSelfweightLoadDemo();
 
             return new List<LoadGroup>
             {
-                arealLoad,
+                areaLoad,
                 selfweightLoad,
             };
         }
@@ -222,17 +222,17 @@ namespace LANTERIX.TriforcePlugin
 
         private List<Bearing> GetBearingsDemo()
         {
-            // These supporting element values are used by no bearing below; both bearings use
-            // moisture55.
-            var moisture = new SupportingElement(9.5, new List<double> { 5.5 }, 48, BEARING_MATERIAL.BEARING_MATERIAL_SYP, false, false, CLASS_OF_SERVICE.NORMAL, new Treatment(TREATMENT_TYPE.NONE, 1.0, 1.0));
-            var moisture55 = new SupportingElement(5.5, new List<double> { 1.5 }, 48, BEARING_MATERIAL.BEARING_MATERIAL_SYP, false, false, CLASS_OF_SERVICE.NORMAL, new Treatment(TREATMENT_TYPE.NONE, 1.0, 1.0));
+            // The supporting element 9.5 deep is used by no bearing below; both bearings use the one
+            // 5.5 deep.
+            var supportingElement95 = new SupportingElement(9.5, new List<double> { 5.5 }, 48, BEARING_MATERIAL.BEARING_MATERIAL_SYP, false, false, CLASS_OF_SERVICE.NORMAL, new Treatment(TREATMENT_TYPE.NONE, 1.0, 1.0));
+            var supportingElement55 = new SupportingElement(5.5, new List<double> { 1.5 }, 48, BEARING_MATERIAL.BEARING_MATERIAL_SYP, false, false, CLASS_OF_SERVICE.NORMAL, new Treatment(TREATMENT_TYPE.NONE, 1.0, 1.0));
             // Looked up but never attached to a bearing, so a missing hanger does not matter here.
             var selectedHanger = _facade.GetAvailableHangers().FirstOrDefault(h => h.Manufacturer.Equals("Simpson") && h.Model.Equals("HUC310"));
 
             return new List<Bearing>
             {
-                new BottomBearing("L", 0, 5.5, 0, double.NaN, 0, LEFT_OR_RIGHT.RIGHT, moisture55),
-                new BottomBearing("R", 0, 5.5, 0, double.NaN, 0, LEFT_OR_RIGHT.LEFT, moisture55),
+                new BottomBearing("L", 0, 5.5, 0, double.NaN, 0, LEFT_OR_RIGHT.RIGHT, supportingElement55),
+                new BottomBearing("R", 0, 5.5, 0, double.NaN, 0, LEFT_OR_RIGHT.LEFT, supportingElement55),
             };
         }
 
@@ -256,7 +256,7 @@ namespace LANTERIX.TriforcePlugin
 
         private AnalysisParameters GetAnalysisParametersDemo(string buildingCode)
         {
-            var deflectionCritria = GetDeflectionCriteriasDemo();
+            var deflectionCriterias = GetDeflectionCriteriasDemo();
 
             return new AnalysisParameters(
                 buildingCode,
@@ -265,7 +265,7 @@ namespace LANTERIX.TriforcePlugin
                 CONSEQUENCE_CLASS.NORMAL,
                 FLOOD_ZONE.NO,
                 LOAD_SHARING.SINGLE,
-                deflectionCritria);
+                deflectionCriterias);
         }
 
         private DeflectionCriterias GetDeflectionCriteriasDemo()

@@ -159,10 +159,10 @@ namespace LANTERIX.TriforcePlugin
         {
             // Input is built outside the try block, so lookup failures such as a missing joist or
             // subfloor surface with their own message rather than the "Triforce Error:" prefix.
-            var anlyzerInput = GetAnlyzerInput();
+            var analyzerInput = GetAnalyzerInput();
             try
             {
-                AnalyzerOutput = _facade.Analyze(anlyzerInput);
+                AnalyzerOutput = _facade.Analyze(analyzerInput);
                 // DataIdentifier is taken from the output so GetReportBytes and GetBatchPDFBytes
                 // can later ask the facade for this run's report.
                 DataIdentifier = AnalyzerOutput.DataIddentifier;
@@ -187,8 +187,8 @@ namespace LANTERIX.TriforcePlugin
             // and building code must already be set up; a null facade throws here.
             _beamDesignInput = beamDesignInput;
 
-            var anlyzerInput = GetAnlyzerInput();
-            _facade.ShowInJoistAnalyzer(anlyzerInput);
+            var analyzerInput = GetAnalyzerInput();
+            _facade.ShowInJoistAnalyzer(analyzerInput);
         }
 
         public void ShowDefaultTriforceUI(DesignMethod defaultDesignMethod, BuildingCodeUSA buildingCodeUSA, BuildingCodeCanada buildingCodeCanada)
@@ -236,7 +236,7 @@ namespace LANTERIX.TriforcePlugin
             _facade.ShowInJoistAnalyzer(input);
         }
 
-        private AnalyzerInput GetAnlyzerInput()
+        private AnalyzerInput GetAnalyzerInput()
         {
             var jobInput = GetJobParameters();
             var analysisParameters = GetAnalysisParameters();
@@ -244,9 +244,9 @@ namespace LANTERIX.TriforcePlugin
             // Manual strongbacks are appended to the element parameters before they go into the
             // analyzer input; a null element result makes this a no-op.
             AddManualStrongbacks(elementParameters);
-            var elementSurroundindParameters = GetElementSurrondindsParametersDemo();
+            var elementSurroundingsParameters = GetElementSurroundingsParameters();
             var materialPreference = GetMaterialPreference();
-            return new AnalyzerInput(analysisParameters, jobInput, elementParameters, elementSurroundindParameters, materialPreference, null);
+            return new AnalyzerInput(analysisParameters, jobInput, elementParameters, elementSurroundingsParameters, materialPreference, null);
         }
 
         private JobParameters GetJobParameters()
@@ -388,10 +388,10 @@ namespace LANTERIX.TriforcePlugin
 
             // Choose lowest length longer than target
             var inventoryJoists = _facade.GetAvailableJoists().Where(x => x.Grade == grade && x.Width == width && x.Depth == depth).ToList();
-            // Despite the variable name the sequence is ascending by length, so the first element
-            // is the shortest joist that still covers the beam; no match gives null.
-            var descending = inventoryJoists.OrderBy(x => x.Length).Where(x => x.Length >= beamLength);
-            var match = descending.FirstOrDefault(x => x.Length >= beamLength);
+            // Ordered by ascending length, so the first element is the shortest joist that still
+            // covers the beam; no match gives null.
+            var longEnough = inventoryJoists.OrderBy(x => x.Length).Where(x => x.Length >= beamLength);
+            var match = longEnough.FirstOrDefault(x => x.Length >= beamLength);
             return match;
         }
 
@@ -682,17 +682,17 @@ namespace LANTERIX.TriforcePlugin
 
         #endregion
 
-        private JoistSurrondingsParameters GetElementSurrondindsParametersDemo()
+        private JoistSurrondingsParameters GetElementSurroundingsParameters()
         {
             var bearings = GetBearings();
-            var LoadsList = GetLoadsList();
+            var loadsList = GetLoadsList();
             var holes = GetHoles();
             var subFloors = GetSubFloors();
             var strapping = GetStrapping();
             var gypse = GetGypse();
 
             // A girder sends NaN as spacing instead of the joist spacing.
-            return new JoistSurrondingsParameters(bearings, LoadsList, subFloors, holes, _beamDesignInput.Girder ? double.NaN : _beamDesignInput.Spacing, strapping, gypse);
+            return new JoistSurrondingsParameters(bearings, loadsList, subFloors, holes, _beamDesignInput.Girder ? double.NaN : _beamDesignInput.Spacing, strapping, gypse);
         }
 
         private InventoryPanel GetGypse()
@@ -777,14 +777,14 @@ namespace LANTERIX.TriforcePlugin
         {
             // Criteria order is live, a fixed 360 second criterion, total, none, then creep; a
             // zero maximum becomes NaN and a zero creep ratio defaults to 240.
-            var crOr_2022_02_22 = new DeflectionCriterias(
+            var deflectionCriterias = new DeflectionCriterias(
                 new DeflectionCriteria(_beamDesignInput.DeflectionLL, _beamDesignInput.MaxLLSpanDeflection == 0 ? double.NaN : _beamDesignInput.MaxLLSpanDeflection),
                 new DeflectionCriteria(360, double.NaN),
                 new DeflectionCriteria(_beamDesignInput.DeflectionTL, _beamDesignInput.MaxTLSpanDeflection == 0 ? double.NaN : _beamDesignInput.MaxTLSpanDeflection),
                 null,
                 new DeflectionCriteria(DeflectionCreep == 0 ? 240 : DeflectionCreep, DeflectionCreepMax == 0 ? double.NaN : DeflectionCreepMax)
                 );
-            return crOr_2022_02_22;
+            return deflectionCriterias;
         }
 
         private List<Bearing> GetBearings()
@@ -1038,10 +1038,10 @@ namespace LANTERIX.TriforcePlugin
                         var modelRefined = loadPoint.HangerModel.Replace(" ", "").ToUpper();
                         modelRefined = modelRefined.Replace("(MAX)", "");
                         modelRefined = modelRefined.Replace("(MIN)", "");
-                        var InventoryHanger = _availableHangers.Where(x => x.Model == modelRefined).FirstOrDefault();
-                        if (InventoryHanger != null)
+                        var inventoryHanger = _availableHangers.Where(x => x.Model == modelRefined).FirstOrDefault();
+                        if (inventoryHanger != null)
                         {
-                            hangerMountTop = InventoryHanger.IsTrueTopMount;
+                            hangerMountTop = inventoryHanger.IsTrueTopMount;
                         }
                         // Bottom-mount hangers pick mono or multi by whether the inventory hanger
                         // is a true top mount; unmatched models count as not true top mount.
@@ -1096,23 +1096,23 @@ namespace LANTERIX.TriforcePlugin
             {
                 return null;
             }
-            var veryLalala = _beamDesignInput;
-            if (veryLalala.DoSafe)
+            var beamDesignInput = _beamDesignInput;
+            if (beamDesignInput.DoSafe)
             {
                 double load = 0.0;
-                if (veryLalala.IsMovingLoadConcentrated)
+                if (beamDesignInput.IsMovingLoadConcentrated)
                 {
-                    load = veryLalala.SafeLiveLoad;
+                    load = beamDesignInput.SafeLiveLoad;
                 }
                 else
                 {
                     // A distributed moving load is a per-square-foot value over a square of side
                     // MovingLoadSize in inches; for example 40 over 12 inches gives 40 times 144
                     // over 144, which is 40.
-                    load = veryLalala.SafeLiveLoad * veryLalala.MovingLoadSize * veryLalala.MovingLoadSize / 144;
+                    load = beamDesignInput.SafeLiveLoad * beamDesignInput.MovingLoadSize * beamDesignInput.MovingLoadSize / 144;
                 }
-                var mlg1 = new MovingLoadGroup("MCL1", load, veryLalala.MovingLoadSize,
-                    0, veryLalala.BeamTotalLength(), LEFT_OR_RIGHT.LEFT);
+                var mlg1 = new MovingLoadGroup("MCL1", load, beamDesignInput.MovingLoadSize,
+                    0, beamDesignInput.BeamTotalLength(), LEFT_OR_RIGHT.LEFT);
                 return new List<MovingLoadGroup>() { mlg1 };
             }
             return null;
