@@ -777,14 +777,13 @@ namespace LANTERIX.TriforcePlugin
         {
             // Criteria order is live, a fixed 360 second criterion, total, none, then creep; a
             // zero maximum becomes NaN and a zero creep ratio defaults to 240.
-            var deflectionCriterias = new DeflectionCriterias(
+            return new DeflectionCriterias(
                 new DeflectionCriteria(_beamDesignInput.DeflectionLL, _beamDesignInput.MaxLLSpanDeflection == 0 ? double.NaN : _beamDesignInput.MaxLLSpanDeflection),
                 new DeflectionCriteria(360, double.NaN),
                 new DeflectionCriteria(_beamDesignInput.DeflectionTL, _beamDesignInput.MaxTLSpanDeflection == 0 ? double.NaN : _beamDesignInput.MaxTLSpanDeflection),
                 null,
                 new DeflectionCriteria(DeflectionCreep == 0 ? 240 : DeflectionCreep, DeflectionCreepMax == 0 ? double.NaN : DeflectionCreepMax)
                 );
-            return deflectionCriterias;
         }
 
         private List<Bearing> GetBearings()
@@ -934,16 +933,16 @@ namespace LANTERIX.TriforcePlugin
 
             // Load groups are ordered concentrated, area, uniform, then the moving load when
             // present.
-            list.AddRange(new List<LoadGroup>(GetConcentratedLoad()));
+            list.AddRange(GetConcentratedLoad());
 
-            list.AddRange(new List<LoadGroup>(GetAreaLoad()));
+            list.AddRange(GetAreaLoad());
 
-            list.AddRange(new List<LoadGroup>(GetUniformLoad()));
+            list.AddRange(GetUniformLoad());
 
             var movingLoad = GetMovingLoad();
             if (movingLoad != null)
             {
-                list.AddRange(new List<LoadGroup>(movingLoad));
+                list.AddRange(movingLoad);
             }
 
             return list;
@@ -1096,23 +1095,22 @@ namespace LANTERIX.TriforcePlugin
             {
                 return null;
             }
-            var beamDesignInput = _beamDesignInput;
-            if (beamDesignInput.DoSafe)
+            if (_beamDesignInput.DoSafe)
             {
                 double load = 0.0;
-                if (beamDesignInput.IsMovingLoadConcentrated)
+                if (_beamDesignInput.IsMovingLoadConcentrated)
                 {
-                    load = beamDesignInput.SafeLiveLoad;
+                    load = _beamDesignInput.SafeLiveLoad;
                 }
                 else
                 {
                     // A distributed moving load is a per-square-foot value over a square of side
                     // MovingLoadSize in inches; for example 40 over 12 inches gives 40 times 144
                     // over 144, which is 40.
-                    load = beamDesignInput.SafeLiveLoad * beamDesignInput.MovingLoadSize * beamDesignInput.MovingLoadSize / 144;
+                    load = _beamDesignInput.SafeLiveLoad * _beamDesignInput.MovingLoadSize * _beamDesignInput.MovingLoadSize / 144;
                 }
-                var mlg1 = new MovingLoadGroup("MCL1", load, beamDesignInput.MovingLoadSize,
-                    0, beamDesignInput.BeamTotalLength(), LEFT_OR_RIGHT.LEFT);
+                var mlg1 = new MovingLoadGroup("MCL1", load, _beamDesignInput.MovingLoadSize,
+                    0, _beamDesignInput.BeamTotalLength(), LEFT_OR_RIGHT.LEFT);
                 return new List<MovingLoadGroup>() { mlg1 };
             }
             return null;
@@ -1530,7 +1528,7 @@ namespace LANTERIX.TriforcePlugin
                 return null;
             }
 
-            var posts = new List<ExportationWoodPost>(AnalyzerOutput.WoodPosts).ToArray();
+            var posts = AnalyzerOutput.WoodPosts.ToArray();
             var ret = JsonConvert.SerializeObject(posts, Formatting.Indented);
             return ret;
         }
@@ -1542,7 +1540,7 @@ namespace LANTERIX.TriforcePlugin
                 return null;
             }
 
-            var fillers = new List<ExportationReinforcement>(AnalyzerOutput.WoodFillers).ToArray();
+            var fillers = AnalyzerOutput.WoodFillers.ToArray();
             var ret = JsonConvert.SerializeObject(fillers, Formatting.Indented);
             return ret;
         }
@@ -1555,7 +1553,7 @@ namespace LANTERIX.TriforcePlugin
                 return null;
             }
 
-            var lbfillers = new List<ExportationLumberBlockFiller>(AnalyzerOutput.LumberBlockFiller).ToArray();
+            var lbfillers = AnalyzerOutput.LumberBlockFiller.ToArray();
             var ret = JsonConvert.SerializeObject(lbfillers, Formatting.Indented);
             return ret;
         }
