@@ -25,7 +25,7 @@ using System.ComponentModel.Composition;
 using System.Linq;
 using System.Reflection;
 using LANTERIX.TriforceInterface;
-using ManagerBase = StructuredDesign.Common.Material.MaterialManagerBase<StructuredDesign.Common.Material.ASDSheathingPropertiesManager, StructuredDesign.Common.Material.ASDSheathingPropertiesRecord>;
+using SheathingManager = StructuredDesign.Common.Material.MaterialManagerBase<StructuredDesign.Common.Material.ASDSheathingPropertiesManager, StructuredDesign.Common.Material.ASDSheathingPropertiesRecord>;
 
 using BeamDesignInput = StructuredDesign.Engineering.BeamDesign.Model.BeamDesignInput;
 using BeamMaterialInput = StructuredDesign.Common.Material.Beam.BeamMaterialInput;
@@ -958,7 +958,7 @@ namespace LANTERIX.TriforcePlugin
             // The subfloor designation is the deck thickness description plus "OSB" or "Plywood",
             // compared after stripping double quotes; no match throws and is rewrapped with the
             // designation.
-            var deckThicknessRecord = ManagerBase.Instance.Lookup(_beamDesignInput.DeckThickness);
+            var deckThicknessRecord = SheathingManager.Instance.Lookup(_beamDesignInput.DeckThickness);
             string designation = $"{deckThicknessRecord.Description} {(_beamDesignInput.DeckMaterial == DeckMaterial.OSB ? "OSB" : "Plywood")}";
             var subFloorTypes = _facade.GetAvailableSubFloors();
             var totalLength = _beamDesignInput.BeamTotalLength();
